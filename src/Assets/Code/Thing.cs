@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Assets.Code.Generic;
-using Assets.Code.Inventory;
 using Assets.Code.Maps;
 
 namespace Assets.Code {

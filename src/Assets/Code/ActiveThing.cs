@@ -1,0 +1,5 @@
+namespace Assets.Code {
+	public class ActiveThing : Thing {
+		public float Scale = 1;
+	}
+}

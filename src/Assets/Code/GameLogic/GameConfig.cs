@@ -1,0 +1,5 @@
+namespace Assets.Code.GameLogic {
+	public class GameConfig {
+		public int BlockVisionLayerMask = 256;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Code.GameLogic {
+	public class InGameCamera : MonoBehaviour {
+		public static InGameCamera Instance;
+
+		void Awake() {
+			Instance = this;
+		}
+	}
+}

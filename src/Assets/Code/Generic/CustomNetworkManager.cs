@@ -1,0 +1,5 @@
+namespace Assets.Code.Generic {
+	public class CustomNetworkManager {
+		public static bool IsClient;
+	}
+}

@@ -1,0 +1,4 @@
+namespace Assets.Code.Things {
+	public class Food : ActiveThing {
+	}
+}
