@@ -9,7 +9,7 @@ using N = System.Numerics;
 namespace UnityEngine {
 	public class Object {
 		bool destroyed;
-		public virtual string name { get; set; }
+		public string name;
 
 		static bool Dead(Object o) => ReferenceEquals(o, null) || o.destroyed;
 		public static bool operator ==(Object a, Object b) => Dead(a) ? Dead(b) : ReferenceEquals(a, b);
@@ -49,14 +49,12 @@ namespace UnityEngine {
 		}
 
 		public T AddComponent<T>() where T : Component, new() {
-			T c = new T { gameObject = this };
+			T c = new T { gameObject = this, name = name };
 			components.Add(c);
 			if (activeSelf && c is MonoBehaviour b)
 				b.Wake();
 			return c;
 		}
-
-		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
 		public void SetActive(bool value) {
 			if (activeSelf == value)
@@ -74,8 +72,7 @@ namespace UnityEngine {
 		public GameObject gameObject;
 		public Transform transform => gameObject.transform;
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
-		public override string name { get => gameObject.name; set => gameObject.name = value; }
-		public T GetComponent<T>() => gameObject.GetComponent<T>();
+		public T GetComponent<T>() => gameObject.components.OfType<T>().FirstOrDefault();
 	}
 
 	public class MonoBehaviour : Component {
