@@ -249,8 +249,10 @@ public class SpectateController : MonoBehaviour {
 			transform.position = Vector3.Lerp(transform.position, targetPosition, SmoothPosition ? Time.unscaledDeltaTime : 1);
 		}
 
-		if (!SpectateButton.IsSpectating)
+		if (!SpectateButton.IsSpectating) {
+			SpectatingEntity = null;
 			Destroy(this);
+		}
 	}
 
 	void FindNewSpecatingEntity() {
@@ -273,6 +275,8 @@ public class SpectateController : MonoBehaviour {
 				
 			}
 		}
+		if (SpectatingEntity && SpectatingEntity.Dead)
+			SpectatingEntity = null;
 	}
 
 	void DelayedReset() {

@@ -116,6 +116,8 @@ public class GameTests {
 		Engine.Frame(0.1f);
 		Assert.Null(SpectateController.Instance.SpectatingEntity);
 		Assert.Equal(5, scene.DepthOfField.aperture);
+		scene.Wolf.Die();
+		Assert.Null(Scene.Follow());
 	}
 
 	[Fact]
