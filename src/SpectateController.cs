@@ -113,7 +113,7 @@ public class SpectateController : MonoBehaviour {
 			camera.GetComponent<DepthOfField>().aperture = 5;
 		}
 		if (Input.GetMouseButtonDown(0)) {
-			FindNewSpecatingEntity();
+			FindNewSpectatingEntity();
 		}
 
 		RaycastHit hit;
@@ -255,13 +255,13 @@ public class SpectateController : MonoBehaviour {
 		}
 	}
 
-	void FindNewSpecatingEntity() {
+	void FindNewSpectatingEntity() {
 		if (this == null)
 			return;
 		
-		MapQuadTree _tree = Map.Instance.Root.GetTreeFor(new Vector2(transform.position.x, transform.position.z));
+		MapQuadTree tree = Map.Instance.Root.GetTreeFor(new Vector2(transform.position.x, transform.position.z));
 		
-		System.Collections.Generic.List<ActiveThing> allThings = _tree.ObjectsVisible;
+		System.Collections.Generic.List<ActiveThing> allThings = tree.ObjectsVisible;
 	
 		// Picks at most 100 random visible objects; entries that are not a LivingEntity throw on
 		// the cast and are ignored, and an empty list throws on every try, so the previous entity
@@ -281,6 +281,6 @@ public class SpectateController : MonoBehaviour {
 
 	void DelayedReset() {
 		// Waits 3 seconds after the followed creature dies before choosing another.
-		RunOnUnity.RunDelayed(3f, FindNewSpecatingEntity);
+		RunOnUnity.RunDelayed(3f, FindNewSpectatingEntity);
 	}
 }
